@@ -10,7 +10,8 @@ namespace Pelrevel.Roulette.Networking
 {
     public static class NetworkHelper
     {
-        private const string APIRoot = "http://192.168.1.18/Roulette_Game_API/";
+        private static readonly string APIRoot =
+            Environment.GetEnvironmentVariable("ROULETTE_API_ROOT") ?? "http://192.168.1.18/Roulette_Game_API/";
         private static string _accessToken;
 
         public static readonly UnityEvent OnRequestStartedEvent = new UnityEvent();

@@ -107,8 +107,8 @@ namespace Pelrevel.Roulette2D.Core
         }
 
         /// <summary>
-        /// Returns winnings excluding stake, e.g. 10 on a straight gives 350. Even-money types
-        /// return the stake unchanged.
+        /// Returns winnings with the stake, which betting took off the balance, e.g. 10 on a straight
+        /// gives 360. Even-money types return the stake twice.
         /// </summary>
         private static int CalculatePayout(PayoutTypes type, int betPlacedValue)
         {
@@ -146,7 +146,7 @@ namespace Pelrevel.Roulette2D.Core
                     throw new ArgumentOutOfRangeException(nameof(type), type, null);
             }
 
-            return payout;
+            return payout + betPlacedValue;
         }
     }
 }
