@@ -27,6 +27,7 @@ namespace Roulette.Example
 
             SceneBuilder.Register();
             SceneManager.LoadScene(Scenes.MainMenuScene);
+            PlayerLoop.RunFrame(0f);
 
             var actions = new BlockingCollection<string>();
             new Thread(() =>
@@ -42,13 +43,13 @@ namespace Roulette.Example
 
             Stopwatch clock = Stopwatch.StartNew();
             TimeSpan last = clock.Elapsed;
-            while (!actions.TryTake(out string action) || Apply(action))
+            do
             {
                 Thread.Sleep(20);
                 TimeSpan now = clock.Elapsed;
                 PlayerLoop.RunFrame((float)(now - last).TotalSeconds);
                 last = now;
-            }
+            } while (!actions.TryTake(out string action) || Apply(action));
         }
 
         /// <summary>

@@ -33,14 +33,13 @@ namespace Pixelplacement
             bool faceDirection, float duration, float delay, Func<float, float> easeCurve, LoopType loop,
             Action startCallback, Action completeCallback) =>
             TweenBase.Run(target, t => spline.GetPosition(startPercentage + (endPercentage - startPercentage) * t),
-                duration, delay, easeCurve, startCallback, completeCallback);
+                duration, delay, easeCurve, completeCallback);
 
         public static TweenBase Position(Transform target, Vector3 endValue, float duration, float delay,
             Func<float, float> easeCurve, LoopType loop, Action startCallback, Action completeCallback)
         {
             Vector3 start = target.position;
-            return TweenBase.Run(target, t => start + (endValue - start) * t, duration, delay, easeCurve,
-                startCallback, completeCallback);
+            return TweenBase.Run(target, t => start + (endValue - start) * t, duration, delay, easeCurve, completeCallback);
         }
     }
 }
@@ -57,12 +56,11 @@ namespace Pixelplacement.TweenSystem
         private float _duration;
         private float _delay;
         private Func<float, float> _ease;
-        private Action _started;
         private Action _completed;
         private float _time;
 
         internal static TweenBase Run(Transform target, Func<float, Vector3> positionAt, float duration, float delay,
-            Func<float, float> ease, Action started, Action completed)
+            Func<float, float> ease, Action completed)
         {
             if (!_engine)
             {
@@ -74,7 +72,7 @@ namespace Pixelplacement.TweenSystem
             var tween = new TweenBase
             {
                 _target = target, _positionAt = positionAt, _duration = duration, _delay = delay, _ease = ease,
-                _started = started, _completed = completed
+                _completed = completed
             };
             Running.Add(tween);
             return tween;
@@ -85,19 +83,8 @@ namespace Pixelplacement.TweenSystem
 
         private void Advance()
         {
-            float before = _time;
             _time += Time.deltaTime;
-            if (_time < _delay)
-            {
-                return;
-            }
-
-            if (before <= _delay)
-            {
-                _started?.Invoke();
-            }
-
-            float t = Math.Min(1f, (_time - _delay) / _duration);
+            float t = Math.Clamp((_time - _delay) / _duration, 0f, 1f);
             _target.position = _positionAt(_ease?.Invoke(t) ?? t);
             if (t < 1f)
             {

@@ -135,7 +135,7 @@ namespace Roulette.Tests
             Do("click Chip 100");
             Do("click Tiers");
             Assert.Equal(380, Find<GameDataManager>().TotalWealth);
-            Assert.All(Find<AnnouncedBetCell>().cellsData[0].cells, c => Assert.Equal(100, c.PayoutValue / 18));
+            Assert.All(Find<AnnouncedBetCell>().cellsData[0].cells, c => Assert.Equal("100", Text(c.gameObject.name + " Chip")));
 
             Do("click Red");
             Do("click Red");
