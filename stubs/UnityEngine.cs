@@ -304,12 +304,9 @@ namespace UnityEngine
                 Send(b, "Start");
             }
 
-            foreach (MonoBehaviour b in Behaviours().Where(b => b.Started))
+            foreach (MonoBehaviour b in Behaviours().Where(b => b.Started && Runs(b)))
             {
-                if (Runs(b))
-                {
-                    Send(b, "Update");
-                }
+                Send(b, "Update");
             }
 
             // Coroutines started during this frame wait for the next one.

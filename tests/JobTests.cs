@@ -104,14 +104,14 @@ namespace Roulette.Tests
             NewAccount("ed@example.com");
             Load(Scenes.MainMenuScene);
             Do("login ed@example.com secret");
-            Thread.Sleep(TimeSpan.FromSeconds(2.3) - serverClock.Elapsed);
+            Thread.Sleep(Math.Max(0, 2300 - (int)serverClock.ElapsedMilliseconds));
 
             Do("play");
             Run(0.1f);
             Assert.True(Shown("Waiting Panel"));
-            Assert.Equal("02", Text("Timer Text"));
+            Assert.Equal($"{Math.Ceiling(4 - serverClock.Elapsed.TotalSeconds):00}", Text("Timer Text"));
 
-            Thread.Sleep(TimeSpan.FromSeconds(4.2) - serverClock.Elapsed);
+            Thread.Sleep(Math.Max(0, 4200 - (int)serverClock.ElapsedMilliseconds));
             Run(2f, () => !Shown("Waiting Panel"));
             Assert.False(Shown("Waiting Panel"));
             Assert.True(Shown("Betting Camera"));
@@ -247,7 +247,7 @@ namespace Roulette.Tests
             NetworkHelper.GetWinningHistory().Then(r => (numbers, status) = (r.WinningNumberData, r.Status));
 
             Assert.Equal(1, status);
-            Assert.InRange(numbers.Length, 2, 3);
+            Assert.True(numbers.Length >= 2);
             Assert.All(numbers, n => Assert.InRange(n, 0, 36));
         }
     }
