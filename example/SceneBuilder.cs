@@ -107,12 +107,10 @@ namespace Roulette.Example
             var track = Add<Spline>("Ball Track", game.wheel.gameObject);
             track.anchors = Enumerable.Range(0, 72).Select(i => Round(i, 72, 4)).ToArray();
 
-            // Laps that slow down and stop before the track's speed reaches zero, so the ball settles.
+            // One lap a second, with the code's drag and number of laps.
             game.ballControl = Add<BallControl>("Ball", game.wheel.gameObject, track.anchors[0]);
             Set(game.ballControl, "spline", track);
-            Set(game.ballControl, "maxLoopsAllowed", 3);
             Set(game.ballControl, "maxLoopSpeed", 1f);
-            Set(game.ballControl, "loopDrag", 0.2f);
             Set(game.ballControl, "maxFollowSpeed", 2f);
             Set(game.ballControl, "minFollowSpeed", 2f);
         }
@@ -126,9 +124,12 @@ namespace Roulette.Example
                 .Select(n => NewCell($"Cell ({n})", PayoutTypes.Straight, At(n), 1, n == 0 ? 5 : 1)).ToArray();
             var neighbours = Enumerable.Range(0, 37).Select(_ => new List<Cell>()).ToArray();
 
+            // A bet on the edges between cells sits where they meet; beside zero, level with its other numbers.
             Cell Edge(PayoutTypes type, params int[] numbers)
             {
-                Vector3 middle = numbers.Aggregate(default(Vector3), (sum, n) => sum + At(n)) * (1f / numbers.Length);
+                float row = numbers.Where(n => n != 0).Average(n => At(n).y);
+                Vector3 middle = numbers.Aggregate(default(Vector3), (sum, n) => sum + (n == 0 ? new Vector3(-2, row, 0) : At(n))) *
+                    (1f / numbers.Length);
                 Cell cell = NewCell($"{type} ({string.Join("/", numbers)})", type, middle);
                 foreach (int n in numbers)
                 {
@@ -144,6 +145,11 @@ namespace Roulette.Example
                 if (n <= 3)
                 {
                     edges.Add(Edge(PayoutTypes.Split, 0, n));
+                }
+
+                if (n <= 2)
+                {
+                    edges.Add(Edge(PayoutTypes.Trio, 0, n, n + 1));
                 }
 
                 if (n <= 33)

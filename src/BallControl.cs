@@ -68,7 +68,7 @@ public class BallControl : MonoBehaviour
         if (_follow)
         {
             _currentTime += Time.deltaTime;
-            transform.Translate(_currentDir * (_followSpeed * Time.deltaTime));
+            transform.Translate(_currentDir * (_followSpeed * Time.deltaTime), Space.World);
             if (Vector3.Distance(transform.position, _target.position) > followThreshold)
             {
                 _currentDir = (_target.position - transform.position).normalized;
@@ -126,7 +126,12 @@ public class BallControl : MonoBehaviour
     private void OnDone()
     {
         _loops++;
-        _loopSpeed -= loopDrag;
+        // Slows down only while the speed stays above zero, so the next lap keeps a finite duration.
+        if (_loopSpeed > loopDrag)
+        {
+            _loopSpeed -= loopDrag;
+        }
+
         _tweenBase = Tween.Spline(spline, transform, 0f, 1f, false, 1f / _loopSpeed, 0f, null,
             Tween.LoopType.None, null, OnDone);
     }

@@ -102,9 +102,16 @@ namespace UnityEngine
         // Positions are world positions here, so a new parent keeps it where it is.
         public void SetParent(Transform p) => parent = p;
 
-        public void Translate(Vector3 translation) => position += translation;
+        // Rotations do not turn a move here, so both spaces move alike.
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self) => position += translation;
 
         public void Rotate(Vector3 axis, float angle) => eulerAngles += axis * angle;
+    }
+
+    public enum Space
+    {
+        World,
+        Self
     }
 
     public class RectTransform : Transform

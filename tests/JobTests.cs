@@ -101,7 +101,7 @@ namespace Roulette.Tests
         {
             StartServer(4, 2);
             Stopwatch serverClock = Stopwatch.StartNew();
-            NewAccount("ed@example.com");
+            string token = NewAccount("ed@example.com");
             Load(Scenes.MainMenuScene);
             Do("login ed@example.com secret");
             Thread.Sleep(Math.Max(0, 2300 - (int)serverClock.ElapsedMilliseconds));
@@ -111,8 +111,13 @@ namespace Roulette.Tests
             Assert.True(Shown("Waiting Panel"));
             Assert.Equal($"{Math.Ceiling(4 - serverClock.Elapsed.TotalSeconds):00}", Text("Timer Text"));
 
+            // A refused join asks again after a wait.
+            NetworkHelper.LoginUsingAuthCode("unknown");
+            Run(2.1f);
+            Assert.True(Shown("Waiting Panel"));
+            NetworkHelper.LoginUsingAuthCode(token);
             Thread.Sleep(Math.Max(0, 4200 - (int)serverClock.ElapsedMilliseconds));
-            Run(2f, () => !Shown("Waiting Panel"));
+            Run(6f, () => !Shown("Waiting Panel"));
             Assert.False(Shown("Waiting Panel"));
             Assert.True(Shown("Betting Camera"));
         }
@@ -200,7 +205,9 @@ namespace Roulette.Tests
             Do("login fay@example.com secret");
             Do("play");
             Run(0.1f);
-            int number = Find<GameDataManager>().WinningNumber;
+            // Zero wins: its straight pays, red and black lose.
+            int number = 0;
+            typeof(GameDataManager).GetProperty(nameof(GameDataManager.WinningNumber)).SetValue(Find<GameDataManager>(), number);
             Do("chip 2");
             Do($"click Cell ({number})");
             Do("click Red");
@@ -208,10 +215,10 @@ namespace Roulette.Tests
 
             Run(80f, () => Shown("Results Panel"));
             Assert.Equal($"Winning Number: {number}", Text("Winning Text"));
-            Assert.Equal("Earnings this session: 350", Text("Earning Text"));
+            Assert.Equal("Earnings this session: 330", Text("Earning Text"));
             int coins = 0;
             NetworkHelper.GetUserDetails().Then(r => coins = JObject.Parse(r.Text)["user"].Value<int>("Coins"));
-            Assert.Equal(1350, coins);
+            Assert.Equal(1330, coins);
 
             Run(5f);
             Assert.True(Shown("Betting Camera"));

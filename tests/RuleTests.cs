@@ -1,5 +1,6 @@
 // The rules that the jobs rest on, each path once.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
 using Pelrevel.Roulette.Networking.Responses;
@@ -39,8 +40,9 @@ namespace Roulette.Tests
             var cells = UnityEngine.Object.FindObjectsOfType<Cell>();
             (string Cell, int Pays)[] table =
             {
-                ("Cell (17)", 360), ("Split (17/20)", 180), ("Street (16-18)", 120), ("Corner (13/14/16/17)", 90),
-                ("Six Line (13-18)", 60), ("Column (2)", 30), ("2nd 12", 30), ("Black", 20), ("Odd", 20), ("1 to 18", 20)
+                ("Cell (17)", 360), ("Split (17/20)", 180), ("Street (16-18)", 120), ("Trio (0/1/2)", 120),
+                ("Corner (13/14/16/17)", 90), ("Six Line (13-18)", 60), ("Column (2)", 30), ("2nd 12", 30), ("Black", 20),
+                ("Odd", 20), ("1 to 18", 20)
             };
 
             foreach ((string name, int pays) in table)
@@ -52,7 +54,7 @@ namespace Roulette.Tests
         }
 
         [Fact]
-        public void WealthRaisesItsEventOnlyOnAChangeAndInitKeepsTheRoundsStart()
+        public void WealthRaisesItsEventOnlyOnAChangeAndInitKeepsTheRoundsStartAndDrawsFromZeroTo36()
         {
             var data = new GameObject("Data").AddComponent<GameDataManager>();
             int raised = 0;
@@ -65,6 +67,15 @@ namespace Roulette.Tests
 
             Assert.Equal(2, raised);
             Assert.Equal(100, data.WealthAtSessionStart);
+
+            var drawn = new HashSet<int>();
+            for (int i = 0; i < 2000; i++)
+            {
+                data.Init();
+                drawn.Add(data.WinningNumber);
+            }
+
+            Assert.Equal(Enumerable.Range(0, 37), drawn.OrderBy(n => n));
         }
 
         [Fact]

@@ -122,10 +122,13 @@ namespace Pelrevel.Roulette2D.Core
                 cells.AddRange(boardRangeCells);
             }
 
-            // Parity only; 0 would count as even here.
-            cells.Add(value%2==0?evenCell:oddCell);
-            // The straight cell's flag picks red over black.
-            cells.Add(main.RedBlackFlag?redCell:blackCell);
+            // 0 is neither odd nor even, red nor black.
+            if (value != 0)
+            {
+                cells.Add(value%2==0?evenCell:oddCell);
+                // The straight cell's flag picks red over black.
+                cells.Add(main.RedBlackFlag?redCell:blackCell);
+            }
 
             if (boardRowCells != null)
             {

@@ -122,6 +122,7 @@ namespace Pelrevel.Roulette2D.Core
                     payout *= 17;
                     break;
                 case PayoutTypes.Street:
+                case PayoutTypes.Trio:
                     payout *= 11;
                     break;
                 case PayoutTypes.SixLane:
@@ -137,7 +138,6 @@ namespace Pelrevel.Roulette2D.Core
                 case PayoutTypes.Dozens:
                     payout *= 2;
                     break;
-                case PayoutTypes.Trio:
                 case PayoutTypes.RedBlack:
                 case PayoutTypes.OddEven:
                 case PayoutTypes.LowHig:

@@ -45,8 +45,8 @@ namespace Pelrevel.Roulette2D.Core
         {
             // Balance snapshot at round start, before any bets are deducted.
             WealthAtSessionStart = TotalWealth;
-            // Drawn once per round during Init.
-            WinningNumber = RandomNumbers.GenerateRandomInt(1, 36);
+            // Drawn once per round during Init, 0 to 36: the upper bound is exclusive.
+            WinningNumber = RandomNumbers.GenerateRandomInt(0, 37);
         }
     }
 }

@@ -14,6 +14,8 @@ namespace Pelrevel.Roulette2D.Core.GameStates
     /// </summary>
     public class GameStateIdle : GameState
     {
+        private const float JoinRetryDelay = 5f;
+
         private float _startDelay;
         private float _currentTime;
 
@@ -66,7 +68,14 @@ namespace Pelrevel.Roulette2D.Core.GameStates
             if (NetworkHelper.IsLoggedIn)
             {
                 NetworkHelper.JoinGame()
-                    .Then(x => { CheckIfJoinGameSuceeded(x);});     
+                    .Then(x => { CheckIfJoinGameSuceeded(x);})
+                    .Catch(_ =>
+                    {
+                        // A failed or unreadable answer asks again after a wait.
+                        _startDelay = JoinRetryDelay;
+                        _currentTime = 0f;
+                        _countdown = true;
+                    });
             }
             else
             {
