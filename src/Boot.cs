@@ -1,4 +1,5 @@
 using Pelrevel.Roulette.Networking;
+using Pelrevel.Roulette2D.Constants;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -7,6 +8,6 @@ public class Boot : MonoBehaviour
     public void Authenticate(string authString)
     {
         NetworkHelper.LoginUsingAuthCode(authString);
-        SceneManager.LoadScene("GameScene");
+        SceneManager.LoadScene(Scenes.GameScene);
     }
 }

@@ -1,4 +1,5 @@
 using Pelrevel.Roulette.Networking;
+using Pelrevel.Roulette2D.Constants;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Logger = Pelrevel.Utils.Logging.Logger;
@@ -81,6 +82,6 @@ public class MainMenuController : MonoBehaviour
 
     public void OnPlayGame()
     {
-        SceneManager.LoadScene("GameScene");
+        SceneManager.LoadScene(Scenes.GameScene);
     }
 }

@@ -2,6 +2,7 @@ using System.Linq;
 using Pelrevel.Roulette.Networking;
 using Pelrevel.Roulette.UI;
 using Pelrevel.Roulette2D.Actions;
+using Pelrevel.Roulette2D.Constants;
 using Pelrevel.Utils.Logging;
 using Pelrevel.Utils.StatePattern;
 using Pelrevel.Roulette2D.Core.GameStates;
@@ -119,7 +120,7 @@ namespace Pelrevel.Roulette2D.Core
                     .Catch(_ =>
                     {
                         // Any failure to load the account leaves the table for the main menu.
-                        SceneManager.LoadScene("MainMenu");
+                        SceneManager.LoadScene(Scenes.MainMenuScene);
                     });
             }
             else
