@@ -33,23 +33,23 @@ namespace Pelrevel.Roulette2D.Actions
 
             // A board cell takes priority over a chip; an announced-bet cell is tried only when
             // neither a board cell nor a chip is hit.
-            CellSelectedEventData e = CellUnderMouse();
-            if (e != null)
+            CellSelectedEventData cellData = CellUnderMouse();
+            if (cellData != null)
             {
-                onCellSelectedEvent.Invoke(e);
+                onCellSelectedEvent.Invoke(cellData);
             }
             else
             {
-                Bet t = BetUnderMouse();
-                if (t != null)
+                Bet bet = BetUnderMouse();
+                if (bet != null)
                 {
-                    onBetSelectedEvent.Invoke(t);
+                    onBetSelectedEvent.Invoke(bet);
                 }
                 else
                 {
-                    AnnouncedBetCell x = AnnouncedBetCellUnderMouse();
-                    if(x!=null)
-                        onAnnouncedBetCellSelectedEvent.Invoke(x);
+                    AnnouncedBetCell announcedBetCell = AnnouncedBetCellUnderMouse();
+                    if(announcedBetCell!=null)
+                        onAnnouncedBetCellSelectedEvent.Invoke(announcedBetCell);
                 }
             }
             // Raised on every release, whether or not anything was hit.
@@ -97,16 +97,8 @@ namespace Pelrevel.Roulette2D.Actions
             {
                 return null;
             }
-           
 
-            Bet b = hit.transform.GetComponent<Bet>();
-            
-            if (b!=null)
-            {
-                return b;
-            }
-
-            return null;
+            return hit.transform.GetComponent<Bet>();
         }
 
         private static AnnouncedBetCell AnnouncedBetCellUnderMouse()
@@ -125,14 +117,7 @@ namespace Pelrevel.Roulette2D.Actions
                 return null;
             }
 
-            var b = hit.transform.GetComponent<AnnouncedBetCell>();
-            
-            if (b!=null)
-            {
-                return b;
-            }
-
-            return null;
+            return hit.transform.GetComponent<AnnouncedBetCell>();
         }
     }
 }
