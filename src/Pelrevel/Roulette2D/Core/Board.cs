@@ -29,7 +29,7 @@ namespace Pelrevel.Roulette2D.Core
         {
             if (straightCells == null || straightCells.Length == 0)
             {
-                Logger.LogError(this, "no cellsWithValue added.");
+                Logger.LogError(this, "no straightCells added.");
             }
         }
 
@@ -94,7 +94,7 @@ namespace Pelrevel.Roulette2D.Core
                 .ToList();
 
             // Six-lane cells are matched by StreetValues like streets.
-            var boardBaskeyCells = sixLaneCells?
+            var boardSixLaneCells = sixLaneCells?
                 .Where(x => x.StreetValues.Contains(value))
                 .ToList();
             
@@ -112,9 +112,9 @@ namespace Pelrevel.Roulette2D.Core
                 cells.AddRange(boardStreetCells);
             }
             
-            if (boardBaskeyCells != null)
+            if (boardSixLaneCells != null)
             {
-                cells.AddRange(boardBaskeyCells);
+                cells.AddRange(boardSixLaneCells);
             }
             
             if (boardRangeCells != null)

@@ -68,7 +68,7 @@ namespace Pelrevel.Roulette2D.Core.GameStates
             if (NetworkHelper.IsLoggedIn)
             {
                 NetworkHelper.JoinGame()
-                    .Then(x => { CheckIfJoinGameSuceeded(x);})
+                    .Then(CheckIfJoinGameSucceeded)
                     .Catch(_ =>
                     {
                         // A failed or unreadable answer asks again after a wait.
@@ -84,9 +84,9 @@ namespace Pelrevel.Roulette2D.Core.GameStates
             }
         }
 
-        private void CheckIfJoinGameSuceeded(ResponseHelper x)
+        private void CheckIfJoinGameSucceeded(ResponseHelper response)
         {
-            JObject jo = JObject.Parse(x.Text);
+            JObject jo = JObject.Parse(response.Text);
 
             // Status arrives as a string; a non-numeric value throws in int.Parse.
             var status = int.Parse(jo.Value<string>("status"));
