@@ -1,4 +1,4 @@
-// The rules that the jobs rest on, each path once.
+// The rules that play rests on, each path once.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// One short test a job of ../shared/PLAN.md, through the example's scenes and actions.
+// One short test for each thing the game does, through the example's scenes and actions.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -16,7 +16,7 @@ using static Roulette.Tests.World;
 
 namespace Roulette.Tests
 {
-    public class JobTests
+    public class GameplayTests
     {
         [Fact]
         public void MainMenuOpensOnTheLoginPanel()
